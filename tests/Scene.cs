@@ -16,6 +16,7 @@ public abstract class Scene
 	protected Scene()
 	{
 		Engine.Clear();
+		Probe.awoken.Clear();
 		root = new GameObject("Level");
 		root.SetActive(false);
 	}
@@ -85,6 +86,33 @@ public abstract class Scene
 		return player;
 	}
 
+	// A paint particle as a generator fires it.
+	protected static GameObject Shoot(Vector3 from, Vector3 velocity, Color color)
+	{
+		GameObject p = (GameObject)UnityEngine.Object.Instantiate(PaintPrefab());
+		p.transform.position = from;
+		p.rigidbody.velocity = velocity;
+		p.GetComponent<PaintParticle>().Init(color);
+		return p;
+	}
+
+	protected static void Fill(CanvasPlane canvas, Color color)
+	{
+		for(int y = 0; y < canvas.texH; y++)
+			for(int x = 0; x < canvas.texW; x++)
+				canvas.tex.SetPixel(x, y, color);
+	}
+
+	protected static int Count(CanvasPlane canvas, Color color)
+	{
+		int n = 0;
+		for(int y = 0; y < canvas.texH; y++)
+			for(int x = 0; x < canvas.texW; x++)
+				if(Mathf.Max(Mathf.Abs(canvas.tex.GetPixel(x, y).r - color.r), Mathf.Abs(canvas.tex.GetPixel(x, y).g - color.g), Mathf.Abs(canvas.tex.GetPixel(x, y).b - color.b)) <= 0.15f)
+					n++;
+		return n;
+	}
+
 	protected void Run(float seconds)
 	{
 		root.SetActive(true);
@@ -94,12 +122,29 @@ public abstract class Scene
 }
 
 /// <summary>
-/// A test script: records what enters its trigger and each Switch it receives.
+/// A test script: records that it woke, what enters its trigger and the messages it receives.
 /// </summary>
 public class Probe : MonoBehaviour
 {
+	public static List<Probe> awoken = new List<Probe>();
 	public List<GameObject> entered = new List<GameObject>();
 	public List<SwitchData> switches = new List<SwitchData>();
+	public List<string> paintings = new List<string>();
+
+	void Awake()
+	{
+		awoken.Add(this);
+	}
+
+	void NewPainting(PaintableObject obj)
+	{
+		paintings.Add("NewPainting");
+	}
+
+	void NoPainting()
+	{
+		paintings.Add("NoPainting");
+	}
 
 	void OnTriggerEnter(Collider c)
 	{
