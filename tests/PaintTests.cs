@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Room;
 
 /// <summary>
 /// Paint on canvases: splats, redirectors, fields, detectors, scanners, the follow sphere and the

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static Room;
 
 /// <summary>
 /// The player: collecting and switching paint, spraying and aiming, carrying objects.

@@ -23,73 +23,18 @@ public abstract class Scene
 
 	protected GameObject Part(string name, float x = 0, float y = 0, float z = 0, GameObject parent = null)
 	{
-		GameObject g = new GameObject(name);
-		g.transform.parent = (parent ?? root).transform;
-		g.transform.localPosition = new Vector3(x, y, z);
-		return g;
+		return Room.Part(name, parent ?? root, x, y, z);
 	}
 
-	// An inactive object outside the level stands in for a prefab.
-	protected static GameObject Prefab(string name)
-	{
-		GameObject g = new GameObject(name);
-		g.SetActive(false);
-		return g;
-	}
-
-	protected static GameObject PaintPrefab()
-	{
-		GameObject g = Prefab("PaintParticle");
-		g.layer = 8;
-		g.transform.localScale = Vector3.one * 0.1f;
-		g.AddComponent<SphereCollider>();
-		g.AddComponent<Rigidbody>().useGravity = false;
-		g.AddComponent<Renderer>();
-		g.AddComponent<PaintParticle>();
-		return g;
-	}
-
-	// A canvas: a thin box on layer 9 whose local XY square takes the paint.
-	protected static CanvasPlane Canvas(GameObject g, float width = 1, float height = 1)
-	{
-		g.layer = 9;
-		g.transform.localScale = new Vector3(width, height, 0.2f);
-		g.AddComponent<BoxCollider>();
-		g.AddComponent<Renderer>();
-		CanvasPlane canvas = g.AddComponent<CanvasPlane>();
-		canvas.canvasEnabled = true;
-		canvas.paintBurst = Prefab("PaintBurst");
-		canvas.paintBurst.AddComponent<ParticleSystem>();
-		return canvas;
-	}
-
-	// The player as a level holds it: an inactive paint gun with its Color and Generator, the
-	// screen canvas between the eye and the gun, a Target marker and the collect sound.
 	protected Player BuildPlayer(float x = 0, float y = 0, float z = 0)
 	{
-		GameObject g = Part("Player", x, y, z);
-		g.AddComponent<BoxCollider>();
-		GameObject gun = Part("PaintGun", 0.3f, -0.2f, 0.5f, g);
-		gun.SetActive(false);
-		Part("Color", 0, 0, 0, gun).AddComponent<Renderer>();
-		Generate generator = Part("Generator", 0, 0, 0.3f, gun).AddComponent<Generate>();
-		generator.obj = PaintPrefab();
-		generator.externBuildup = true;
-		generator.time = 0.04f;
-		generator.velocity = 5;
-		Part("Target", 0, 0, 0, g);
-		Player player = g.AddComponent<Player>();
-		player.paintGun = gun;
-		player.paintGenerator = generator;
-		player.screenPaint = Canvas(Part("Screen", 0, 0, 0.2f, g), 0.4f, 0.3f);
-		player.collectPaint = g.AddComponent<AudioSource>();
-		return player;
+		return Room.BuildPlayer(root, x, y, z);
 	}
 
 	// A paint particle as a generator fires it.
 	protected static GameObject Shoot(Vector3 from, Vector3 velocity, Color color)
 	{
-		GameObject p = (GameObject)UnityEngine.Object.Instantiate(PaintPrefab());
+		GameObject p = (GameObject)UnityEngine.Object.Instantiate(Room.PaintPrefab());
 		p.transform.position = from;
 		p.rigidbody.velocity = velocity;
 		p.GetComponent<PaintParticle>().Init(color);

@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Room;
 
 /// <summary>
 /// Buttons, relays and what they switch: platforms, spinners and paint generators.
