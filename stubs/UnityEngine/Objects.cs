@@ -230,7 +230,7 @@ namespace UnityEngine
 		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
 
-		public Vector3 TransformPoint(Vector3 p)
+		internal Vector3 TransformPoint(Vector3 p)
 		{
 			Vector3 local = localPosition + localRotation * Vector3.Scale(localScale, p);
 			return parent == null ? local : parent.TransformPoint(local);

@@ -23,7 +23,7 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Vector3 point;
-		public float distance;
+		internal float distance;
 		public Collider collider;
 		public Transform transform { get { return collider.transform; } }
 	}
@@ -134,7 +134,7 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+		static readonly Vector3 gravity = new Vector3(0, -9.81f, 0);
 		internal static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
 		static IEnumerable<T> Active<T>() where T : Component

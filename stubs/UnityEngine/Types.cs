@@ -38,13 +38,12 @@ namespace UnityEngine
 		public static Vector3 right { get { return new Vector3(1, 0, 0); } }
 		public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
 
-		public float this[int i] { get { return i == 0 ? x : i == 1 ? y : z; } }
+		internal float this[int i] { get { return i == 0 ? x : i == 1 ? y : z; } }
 		public float magnitude { get { return N.Length(); } }
 		public Vector3 normalized { get { return magnitude > 1e-5f ? this / magnitude : zero; } }
 
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.N + b.N); }
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.N - b.N); }
-		public static Vector3 operator -(Vector3 a) { return new Vector3(-a.N); }
 		public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.N * d); }
 		public static Vector3 operator *(float d, Vector3 a) { return new Vector3(a.N * d); }
 		public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.N / d); }
