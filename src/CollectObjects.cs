@@ -26,5 +26,6 @@ public class CollectObjects : MonoBehaviour
 		if(c.tag != "Collectible")
 			return;
 		Debug.Log("Left trigger: " + c.name);
+		objects.Remove(c.gameObject);
 	}
 }
