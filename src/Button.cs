@@ -30,7 +30,7 @@ public class Button : MonoBehaviour
 		this.switched = switched;
 		reset = 0.07f;
 		// The presser sits at -0.02 when pressed and 0.25 when released.
-		transform.Find("ButtonPresser").transform.localPosition = new Vector3(0, switched ? -0.02f : 0.25f, 0);
+		transform.Find("ButtonPresser").localPosition = new Vector3(0, switched ? -0.02f : 0.25f, 0);
 	}
 
 	void Switch(SwitchData sd)

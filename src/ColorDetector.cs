@@ -36,8 +36,8 @@ public class ColorDetector : MonoBehaviour
 				float d = Vector3.Distance(transform.position, rh.point);
 				// The beam is stretched and centred so it spans half the distance to the hit each
 				// way.
-				beam.transform.localScale = new Vector3(Random.Range(0.1f, 0.2f), d / 2, Random.Range(0.1f, 0.2f));
-				beam.transform.localPosition = new Vector3(0, 0, d / 2);
+				beam.localScale = new Vector3(Random.Range(0.1f, 0.2f), d / 2, Random.Range(0.1f, 0.2f));
+				beam.localPosition = new Vector3(0, 0, d / 2);
 				CanvasPlane cp = rh.collider.GetComponent<CanvasPlane>();
 				if(cp != null)
 				{

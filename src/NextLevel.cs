@@ -7,13 +7,13 @@ public class NextLevel : MonoBehaviour
 
 	void Awake () 
 	{
-		glow = transform.Find("Glow").transform;
+		glow = transform.Find("Glow");
 	}
 
 	void Update () 
 	{
 		// A fresh random spin each frame makes the glow flicker.
-		glow.transform.localEulerAngles = new Vector3(270, Random.Range(0f, 360f), 0f);
+		glow.localEulerAngles = new Vector3(270, Random.Range(0f, 360f), 0f);
 	}
 
 	void OnTriggerEnter (Collider c)

@@ -12,7 +12,7 @@ public class ObjectScanner : MonoBehaviour
 
 	void Awake()
 	{
-		glow = transform.Find("Glow").transform;
+		glow = transform.Find("Glow");
 		// Targets begin with no painting until an object is placed.
 		foreach(GameObject g in targets)
 		{
@@ -40,7 +40,7 @@ public class ObjectScanner : MonoBehaviour
 	
 	void Update () 
 	{
-		glow.transform.localEulerAngles = new Vector3(270, UnityEngine.Random.Range(0f, 360f), 0f);
+		glow.localEulerAngles = new Vector3(270, UnityEngine.Random.Range(0f, 360f), 0f);
 
 		// Once the player picks the object up, it is released and the targets are cleared.
 		if(heldObject != null && heldObject.isHeld)

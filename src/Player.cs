@@ -109,7 +109,7 @@ public class Player : MonoBehaviour
 
 		// Only layer 9 is hit when placing the target marker.
 		if(Physics.Raycast(paintGenerator.transform.position, paintGenerator.transform.forward, out screenHit, Mathf.Infinity, 1 << 9)) {
-			transform.Find("Target").transform.position = screenHit.point;
+			transform.Find("Target").position = screenHit.point;
 		}
 	}
 	
