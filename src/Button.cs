@@ -35,10 +35,8 @@ public class Button : MonoBehaviour
 
 	void Switch(SwitchData sd)
 	{
-		Material m = transform.Find("ButtonBase").renderer.material;
-		Color c = sd.color;
-		transform.Find("ButtonPresser").renderer.material.color = c;
-		m.color = c;
+		transform.Find("ButtonPresser").renderer.material.color = sd.color;
+		transform.Find("ButtonBase").renderer.material.color = sd.color;
 	}
 
 	void OnTriggerStay(Collider c)

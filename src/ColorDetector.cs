@@ -43,7 +43,7 @@ public class ColorDetector : MonoBehaviour
 				{
 					Color c = cp.GetColor(rh.point);
 					// A match needs every channel within 0.3 of the colour being detected.
-					if((Mathf.Max(new float[]{ Mathf.Abs(detectColor.r - c.r), Mathf.Abs(detectColor.g - c.g), Mathf.Abs(detectColor.b - c.b) })) <= 0.3f)
+					if(Mathf.Max(Mathf.Abs(detectColor.r - c.r), Mathf.Abs(detectColor.g - c.g), Mathf.Abs(detectColor.b - c.b)) <= 0.3f)
 					{
 						sw = true;
 					}

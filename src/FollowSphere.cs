@@ -70,7 +70,7 @@ public class FollowSphere : MonoBehaviour
 		{
 			Color c = rh.collider.GetComponent<CanvasPlane>().GetColor(rh.point);
 			// A colour matches when no channel differs from the watched colour by more than 0.3.
-			if((Mathf.Max(new float[]{ Mathf.Abs(c.r - watchColor.r), Mathf.Abs(c.g - watchColor.g), Mathf.Abs(c.b - watchColor.b) })) <= 0.3f)
+			if(Mathf.Max(Mathf.Abs(c.r - watchColor.r), Mathf.Abs(c.g - watchColor.g), Mathf.Abs(c.b - watchColor.b)) <= 0.3f)
 			{
 				targetPoint = rh.point;
 				hasPoint = true;

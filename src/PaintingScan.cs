@@ -59,8 +59,8 @@ public class PaintingScan : MonoBehaviour
 			// Each reference pixel maps to a block of canvas pixels, e.g. a 64-wide canvas against
 			// an 8-wide reference gives 8-pixel-wide blocks; a canvas narrower than the reference
 			// gives 0 and no pixel can be found.
-			int scanAreaX = (int)((float)texW / (float)refW);
-			int scanAreaY = (int)((float)texH / (float)refH);
+			int scanAreaX = (int)((float)texW / refW);
+			int scanAreaY = (int)((float)texH / refH);
 
 			for(int rotation=0; rotation<8; rotation++) {
 				bool notMatching = false;
