@@ -29,8 +29,8 @@ public class ColorDetector : MonoBehaviour
 			RaycastHit rh;
 			// The ray starts past the indicator, at 0.6 of its x scale, so it does not hit the
 			// detector's own part.
-			float yHover = indicator.localScale.x * 0.6f;
-			if(Physics.Raycast(transform.position + transform.forward * yHover, transform.forward, out rh, Mathf.Infinity, 1 << 9))
+			float rayOffset = indicator.localScale.x * 0.6f;
+			if(Physics.Raycast(transform.position + transform.forward * rayOffset, transform.forward, out rh, Mathf.Infinity, 1 << 9))
 			{
 
 				float d = Vector3.Distance(transform.position, rh.point);

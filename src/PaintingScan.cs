@@ -48,8 +48,8 @@ public class PaintingScan : MonoBehaviour
 	/// denied sound played.
 	/// </summary>
 	IEnumerator FindMatch(CanvasPlane[] list) {
-		foreach(CanvasPlane obj in list) {
-			Texture2D tex = obj.tex;
+		foreach(CanvasPlane canvas in list) {
+			Texture2D tex = canvas.tex;
 
 			int texW = tex.width;
 			int texH = tex.height;

@@ -36,9 +36,9 @@ public class SlidePlatform : MonoBehaviour
 
 
 
-	void Switch(SwitchData ad) {
+	void Switch(SwitchData sd) {
 		// The sound plays only when the state actually changes.
-		if(switched != ad.switched)	audio.Play();
-		switched = ad.switched;
+		if(switched != sd.switched)	audio.Play();
+		switched = sd.switched;
 	}
 }
